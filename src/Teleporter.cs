@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Teleporter : MonoBehaviour
+{
+    [SerializeField]
+    Transform teleportTo;
+    [SerializeField]
+    bool moveX;
+    [SerializeField]
+    bool moveY;
+    /// <summary>
+    /// moveX wins over moveY; with neither set the full position is copied.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D other) {
+        if (other.CompareTag("Player")) {
+            if (moveX) {
+                other.transform.position = new Vector2(teleportTo.position.x, other.transform.position.y);
+                return;
+            }
+            if (moveY) {
+                other.transform.position = new Vector2(other.transform.position.x, teleportTo.position.y);
+                return;
+            }
+            other.transform.position = teleportTo.position;
+        }
+    }
+}

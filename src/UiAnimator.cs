@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shows or hides a panel and starts a zoom or fade coroutine chosen by animationType.
+/// </summary>
+public class UiAnimator : MonoBehaviour
+{
+    public AnimationType animationType;
+    public float animationDuration;
+
+    public void SetActive(bool active)
+    {
+        if (active)
+        {
+            // The object is activated before StartCoroutine, because Unity cannot start a
+            // coroutine on an inactive object.
+            gameObject.SetActive(true);
+            switch (animationType)
+            {
+                case AnimationType.Zoom:
+                    StartCoroutine(Zoom(false));
+                    break;
+                case AnimationType.Fade:
+                    StartCoroutine(Fade(false));
+                    break;
+            }
+        }
+        else
+        {
+            gameObject.SetActive(true);
+            switch (animationType)
+            {
+                case AnimationType.Zoom:
+                    StartCoroutine(Zoom(true));
+                    break;
+                case AnimationType.Fade:
+                    StartCoroutine(Fade(true));
+                    break;
+            }
+            gameObject.SetActive(false);
+        }
+        gameObject.SetActive(active);
+    }
+
+    private IEnumerator Zoom(bool zoomOut)
+    {
+        if(zoomOut)
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                // Ten steps, each animationDuration / 10 long; e.g. 0.5 s gives 0.05 s per step.
+                transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero, i / 10f);
+                yield return new WaitForSeconds(animationDuration / 10);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                // The scale goes from 0 to 0.9 in steps of 0.1.
+                transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one, i / 10f);
+                yield return new WaitForSeconds(animationDuration / 10);
+            }
+            // The loop ends at 0.9, so the full scale is set here.
+            transform.localScale = Vector3.one;
+        }
+    }
+
+    private IEnumerator Fade(bool fadeOut)
+    {
+        
+        yield return null;
+    }
+}
