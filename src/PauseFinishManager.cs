@@ -223,8 +223,8 @@ public class PauseFinishManager : MonoBehaviour {
         float time = Timer.instance.time;
         float countTime = 0;
         float addValue = 0;
-        // Counts the shown time up in 30 steps of time/30; only the bracket reached by the last
-        // step sets addValue.
+        // Counts the shown time up in 30 steps of time/30; the bracket reached by the last step
+        // sets addValue, 0 when it reaches none.
         for (int i = 0; i < 30; i++) {
             countTime += time / 30;
             timeText.text = Timer.instance.FormatTime(countTime);
@@ -240,6 +240,7 @@ public class PauseFinishManager : MonoBehaviour {
                 addValue = 20;
             } else {
                 timeBack.color = Color.white;
+                addValue = 0;
             }
             yield return new WaitForSecondsRealtime(0.1f);
         }

@@ -3,6 +3,18 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
+/// One setting that SettingsManager.ChangeSetting changes from text.
+/// </summary>
+public enum Setting
+{
+    ShowParticles,
+    ShowTrails,
+    ShowInstructions,
+    ForceFps,
+    Fps
+}
+
+/// <summary>
 /// Stored by SettingsManager through JsonUtility; the field defaults match the values written on
 /// first run.
 /// </summary>

@@ -2,6 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum AnimationType
+{
+    Zoom,
+    Fade
+}
+
 /// <summary>
 /// Shows or hides a panel and starts a zoom or fade coroutine chosen by animationType.
 /// </summary>
@@ -70,7 +76,13 @@ public class UiAnimator : MonoBehaviour
 
     private IEnumerator Fade(bool fadeOut)
     {
-        
-        yield return null;
+        CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
+        for (int i = 0; i < 10; i++)
+        {
+            // The alpha goes from 0 to 0.9, or from 1 to 0.1, in steps of 0.1.
+            canvasGroup.alpha = fadeOut ? 1 - i / 10f : i / 10f;
+            yield return new WaitForSeconds(animationDuration / 10);
+        }
+        canvasGroup.alpha = fadeOut ? 0 : 1;
     }
 }
