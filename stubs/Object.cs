@@ -73,7 +73,9 @@ namespace UnityEngine {
         public void SetActive(bool value) {
             active = value;
             Host.Awaken(this);
-            Host.coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
+            if (!value) {
+                Host.coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
+            }
         }
 
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
