@@ -266,6 +266,7 @@ public class PauseFinishManager : MonoBehaviour {
                 deathsBack.color = Color.white;
                 addValue = 0;
             }
+            yield return new WaitForSecondsRealtime(0.1f);
         }
         StartCoroutine(AddToSlider(addValue));
 
@@ -347,11 +348,11 @@ public class PauseFinishManager : MonoBehaviour {
     IEnumerator ShowSectionImageCoroutine(bool show = true) {
         if (show) {
             sectionImage.gameObject.SetActive(true);
-            // The black screen fades out while the object scales from 1 up toward 1.5 over 200
-            // steps of 0.02 s.
+            // The black screen fades out while the section image scales from 1 up toward 1.5 over
+            // 200 steps of 0.02 s.
             FadeBlackScreen(false, 2);
             for (int i = 0; i < 200; i++) {
-                transform.localScale = new Vector3(1 + (i / 400f), 1 + (i / 400f), 1);
+                sectionImage.transform.localScale = new Vector3(1 + (i / 400f), 1 + (i / 400f), 1);
                 yield return new WaitForSeconds(0.02f);
             }
         } else {
@@ -359,7 +360,7 @@ public class PauseFinishManager : MonoBehaviour {
             for (int i = 0; i < 100; i++) {
                 // Scales from 2 down to about 1; this assumes the show path left a larger scale
                 // behind.
-                transform.localScale = new Vector3(2 - (i / 100f), 2 - (i / 100f), 1);
+                sectionImage.transform.localScale = new Vector3(2 - (i / 100f), 2 - (i / 100f), 1);
                 yield return new WaitForSeconds(0.02f);
             }
             sectionImage.gameObject.SetActive(false);

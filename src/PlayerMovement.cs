@@ -102,8 +102,9 @@ public class PlayerMovement : MonoBehaviour {
             deathPositions.Add(transform.position);
             StartCoroutine(OnDead());
         }
-        if (IsGrounded()) {
-            // Grounded keeps coyote time at 0.5 s; it then counts down once airborne.
+        if (IsGrounded() && _rigidbody2D.velocity.y <= 0) {
+            // Grounded and not rising keeps coyote time at 0.5 s; it then counts down once
+            // airborne, and a jump from the ground spends it.
             _coyoteTime = 0.5f;
         } else {
             _coyoteTime -= Time.deltaTime;
@@ -184,7 +185,7 @@ public class PlayerMovement : MonoBehaviour {
                     if (IsGrounded() || _doubleJump || _coyoteTime > 0) {
                         if (IsGrounded()) {
                             _doubleJump = true;
-                            _coyoteTime = 0.3f;
+                            _coyoteTime = 0;
                         } else {
                             if (!IsGrounded() && _coyoteTime > 0) {
                                 _doubleJump = true;

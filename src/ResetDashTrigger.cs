@@ -23,8 +23,8 @@ public class ResetDashTrigger : MonoBehaviour
     private void Start()
     {
         _spriteRenderer.sprite = chargedSprite;
-        // Starting at the full cooldown means no reset is given for the first cooldown seconds.
-        _timer = cooldown;
+        // The orb starts charged.
+        _timer = 0f;
     }
 
     private void Update()

@@ -20,8 +20,8 @@ public class Timer : MonoBehaviour
         // Resumes from the saved time so a level continued from a save keeps its clock.
         Level level = SaveLoadSystem.instance.Load(PlayerPrefs.GetInt("level"));
         time = level.time;
-        timerText.text = "Move to start";
         SetDisplay();
+        timerText.text = "Move to start";
     }
 
     void Update() {
@@ -35,10 +35,11 @@ public class Timer : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives hh:mm:ss.cc; for example 75.5 becomes "00:01:15.50". Seconds are rounded to
-    /// hundredths, then padded with a dot at position 8 and zeros up to 11 characters.
+    /// Gives hh:mm:ss.cc; for example 75.5 becomes "00:01:15.50". The time is rounded to
+    /// hundredths first, then padded with a dot at position 8 and zeros up to 11 characters.
     /// </summary>
     public string FormatTime(float time) {
+        time = Mathf.Round(time * 100) / 100;
         string timeString = "";
         if (Mathf.FloorToInt(time / 3600) < 10) {
             timeString += "0";

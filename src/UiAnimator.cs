@@ -18,6 +18,8 @@ public class UiAnimator : MonoBehaviour
 
     public void SetActive(bool active)
     {
+        // A hide still playing would otherwise turn the panel off after it is shown again.
+        StopAllCoroutines();
         if (active)
         {
             // The object is activated before StartCoroutine, because Unity cannot start a
@@ -45,9 +47,7 @@ public class UiAnimator : MonoBehaviour
                     StartCoroutine(Fade(true));
                     break;
             }
-            gameObject.SetActive(false);
         }
-        gameObject.SetActive(active);
     }
 
     private IEnumerator Zoom(bool zoomOut)
@@ -60,6 +60,8 @@ public class UiAnimator : MonoBehaviour
                 transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero, i / 10f);
                 yield return new WaitForSeconds(animationDuration / 10);
             }
+            // The panel is hidden once the animation has played.
+            gameObject.SetActive(false);
         }
         else
         {
@@ -84,5 +86,9 @@ public class UiAnimator : MonoBehaviour
             yield return new WaitForSeconds(animationDuration / 10);
         }
         canvasGroup.alpha = fadeOut ? 0 : 1;
+        if (fadeOut)
+        {
+            gameObject.SetActive(false);
+        }
     }
 }

@@ -14,6 +14,8 @@ public class GameTests : EngineTest {
         Assert.Equal("00:01:15.50", timer.FormatTime(75.5f));
         Assert.Equal("01:02:03.25", timer.FormatTime(3723.25f));
         Assert.Equal("00:01:00.00", timer.FormatTime(60));
+        Assert.Equal("00:00:10.00", timer.FormatTime(9.996f));
+        Assert.Equal("00:01:00.00", timer.FormatTime(59.996f));
         Run(60);
         Assert.Equal(0, timer.time);
         Run(60, KeyCode.D);
@@ -92,6 +94,10 @@ public class GameTests : EngineTest {
         Assert.Equal(1, fade.GetComponent<CanvasGroup>().alpha);
         zoom.SetActive(false);
         fade.SetActive(false);
+        Run(7);
+        Assert.InRange(zoom.transform.localScale.x, 0.5f, 0.9f);
+        Assert.InRange(fade.GetComponent<CanvasGroup>().alpha, 0.5f, 0.9f);
+        Run(30);
         Assert.False(zoom.gameObject.activeSelf || fade.gameObject.activeSelf);
     }
 

@@ -43,6 +43,16 @@ public class LevelTests : EngineTest {
         Run(40);
         Run(1, KeyCode.W);
         Assert.True(Player._rigidbody2D.velocity.y < 0);
+
+        // From the ground: the jump and the double jump, and no third.
+        Run(200);
+        Run(1, KeyCode.W);
+        Run(1);
+        Run(1, KeyCode.W);
+        Assert.Equal(30, Player._rigidbody2D.velocity.y);
+        Run(1);
+        Run(1, KeyCode.W);
+        Assert.True(Player._rigidbody2D.velocity.y < 30);
     }
 
     [Fact]
@@ -201,9 +211,11 @@ public class LevelTests : EngineTest {
         StartAt(109);
         Host.Set(GameObject.Find("BlackScreenTrigger111").GetComponent<BlackScreenTrigger>(), ("showAndHideSectionImage", true));
         Run(20, KeyCode.D);
-        Assert.NotNull(GameObject.Find("SectionImage"));
+        Transform image = GameObject.Find("SectionImage").transform;
         float time = Timer.instance.time;
-        Run(600);
+        Run(60);
+        Assert.InRange(image.localScale.x, 1.05f, 1.5f);
+        Run(540);
         Assert.False(PauseFinishManager.instance.finished);
         Run(100);
         Assert.True(PauseFinishManager.instance.finished);
