@@ -72,7 +72,6 @@ namespace UnityEngine {
             for (int i = 0; i < count; i++) {
                 SceneManager.LoadPending();
                 frame++;
-                Time.unscaledDeltaTime = FrameTime;
                 Time.deltaTime = FrameTime * Time.timeScale;
                 Time.time += Time.deltaTime;
                 Time.realtimeSinceStartup += FrameTime;
@@ -162,15 +161,13 @@ namespace UnityEngine {
 
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; internal set; }
-
         public static float time { get; internal set; }
 
         public static float realtimeSinceStartup { get; internal set; }
     }
 
     public enum KeyCode {
-        None, Space, Escape, A, D, S, W, UpArrow, DownArrow, LeftArrow, RightArrow
+        None, Space, Escape, A, D, S, W
     }
 
     public static class Input {
@@ -179,15 +176,15 @@ namespace UnityEngine {
         public static bool GetKeyDown(KeyCode key) => GetKey(key) && !Host.heldBefore.Contains(key);
 
         /// <summary>
-        /// Horizontal from A/D and the arrows, Vertical from S/W and the arrows, Jump from Space.
+        /// Horizontal from A/D, Vertical from S/W, Jump from Space.
         /// </summary>
         public static float GetAxisRaw(string axisName) => axisName switch {
-            "Horizontal" => Axis(KeyCode.D, KeyCode.RightArrow) - Axis(KeyCode.A, KeyCode.LeftArrow),
-            "Vertical" => Axis(KeyCode.W, KeyCode.UpArrow) - Axis(KeyCode.S, KeyCode.DownArrow),
-            "Jump" => Axis(KeyCode.Space, KeyCode.Space),
+            "Horizontal" => Axis(KeyCode.D) - Axis(KeyCode.A),
+            "Vertical" => Axis(KeyCode.W) - Axis(KeyCode.S),
+            "Jump" => Axis(KeyCode.Space),
             _ => throw new ArgumentException("Input Axis " + axisName + " is not setup."),
         };
 
-        static float Axis(KeyCode key, KeyCode alternative) => GetKey(key) || GetKey(alternative) ? 1 : 0;
+        static float Axis(KeyCode key) => GetKey(key) ? 1 : 0;
     }
 }
