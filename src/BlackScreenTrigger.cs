@@ -30,7 +30,7 @@ public class BlackScreenTrigger : MonoBehaviour
             // ignored.
             if (showAndHideSectionImage)
             {
-                StartCoroutine(HideAndShowSectionImage());
+                StartCoroutine(ShowAndHideSectionImage());
             }
             else
             {
@@ -51,7 +51,7 @@ public class BlackScreenTrigger : MonoBehaviour
     /// Stops the timer, shows the image for 8 seconds, hides it, then waits 3 more seconds before
     /// Finish: 11 seconds in all.
     /// </summary>
-    private System.Collections.IEnumerator HideAndShowSectionImage()
+    private System.Collections.IEnumerator ShowAndHideSectionImage()
     {
         Timer.instance.StopTimer();
         PauseFinishManager.instance.ShowSectionImage(true);
