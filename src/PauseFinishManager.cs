@@ -304,7 +304,7 @@ public class PauseFinishManager : MonoBehaviour {
             else if (sliderValue >= goldValue) {
                 slider.fillRect.GetComponent<Image>().color = cGold;
                 // Pins the bar to the gold value so points past 300 do not go on moving it.
-                slider.value = 300;
+                slider.value = goldValue;
             } else {
                 leftMedal.sprite = empty;
                 rightMedal.sprite = bronze;
