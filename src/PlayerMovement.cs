@@ -173,9 +173,8 @@ public class PlayerMovement : MonoBehaviour {
             // Edge trigger: jumping happens only on the first frame Vertical is held.
             if (!_isJumpPressed) {
                 if (Input.GetAxisRaw("Vertical") > 0) {
-                    float currentTime = _dashTime;
                     // An up press early in a dash, under 0.2 s in, cancels it.
-                    if (currentTime > 0 && currentTime < 0.2f) {
+                    if (_dashTime > 0 && _dashTime < 0.2f) {
                         _dashTime = 0;
                     }
                 }
