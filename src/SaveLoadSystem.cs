@@ -82,13 +82,9 @@ public class SaveLoadSystem : MonoBehaviour
     {
         var save = JsonUtility.FromJson<Save>(PlayerPrefs.GetString(prefName));
         
-        var levels = save.levels;
-        
         // The checkpoint is rounded to whole units before it is stored, e.g. (3.6, -1.4) becomes
         // [4, -1]. The level must be an index inside the stored array.
-        levels[level] = new Level(completed, medal, new []{Mathf.RoundToInt(checkpoint.x), Mathf.RoundToInt(checkpoint.y)}, alternateExit);
-
-        save.levels = levels;
+        save.levels[level] = new Level(completed, medal, new []{Mathf.RoundToInt(checkpoint.x), Mathf.RoundToInt(checkpoint.y)}, alternateExit);
 
         PlayerPrefs.SetString(prefName, JsonUtility.ToJson(save));
     }
@@ -97,11 +93,7 @@ public class SaveLoadSystem : MonoBehaviour
     {
         var save = JsonUtility.FromJson<Save>(PlayerPrefs.GetString(prefName));
 
-        var levels = save.levels;
-
-        levels[level] = _level;
-
-        save.levels = levels;
+        save.levels[level] = _level;
 
         PlayerPrefs.SetString(prefName, JsonUtility.ToJson(save));
     }
@@ -114,10 +106,10 @@ public class SaveLoadSystem : MonoBehaviour
 
     public Level[] LoadAll()
     {
-        Save x = JsonUtility.FromJson<Save>(PlayerPrefs.GetString(prefName));
+        Save save = JsonUtility.FromJson<Save>(PlayerPrefs.GetString(prefName));
         // An empty levels array is first replaced with blank entries, so the loop below always
         // returns 30 levels.
-        if (x.levels.Length == 0)
+        if (save.levels.Length == 0)
         {
             SaveBlank();
         }
