@@ -7,7 +7,7 @@ public class ResetDashTrigger : MonoBehaviour
     [Header("Variables")]
     [SerializeField] private float cooldown = 1f;
 
-    [HeaderAttribute("Sprites")]
+    [Header("Sprites")]
     [SerializeField] private Sprite chargedSprite;
     [SerializeField] private Sprite unchargedSprite;
     
