@@ -47,7 +47,7 @@ public class Boss : MonoBehaviour {
             return;
         }
         _reloadTimer = reload;
-        Vector2 toPlayer = (Vector2)PlayerMovement.Instance.transform.position - (Vector2)transform.position;
+        Vector2 toPlayer = PlayerMovement.Instance.transform.position - transform.position;
         GameObject shot = Instantiate(projectile, transform.position, Quaternion.identity);
         shot.GetComponent<Rigidbody2D>().velocity = toPlayer.normalized * projectileSpeed;
         Destroy(shot, projectileLifetime);
