@@ -137,7 +137,7 @@ public class PauseFinishManager : MonoBehaviour {
         DrawDeaths.instance.Draw();
         finishScreen.SetActive(true);
         PlayerMovement.Instance.freezeMovement = true;
-        Component cam = Camera.main;
+        Camera cam = Camera.main;
         // The follow camera is swapped for free WASD control so the level can be looked over after
         // finishing.
         Destroy(cam.GetComponent<CameraMovement>());
